@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class TPSA_AI_ZombieWeaponAttack : MonoBehaviour 
+{
+	private TPSA_AI_BigZombieBehaviour tZmb;
+	private LayerMask hitLayer;
+
+	void Awake () 
+	{ 
+		// Looks up the zombie on the root object and copies its layer mask once.
+		tZmb = transform.root.gameObject.GetComponent<TPSA_AI_BigZombieBehaviour>(); 
+		
+		if(tZmb != null)
+			hitLayer = tZmb.Brain.ValidLayers;
+	}
+	
+	void OnCollisionEnter(Collision collision) 
+	{
+		if(tZmb != null)
+		{
+			int layerId = collision.collider.gameObject.layer;
+			
+			if((hitLayer.value & 1 << layerId) == 1 << layerId)
+			{							
+				// A hit counts only for a layer in the mask and the player tag. Attack applies its
+				// own state and cooldown checks.
+				if(collision.collider.gameObject.tag == tZmb.Sensor.PlayerTag)
+					tZmb.Attack(collision.gameObject); 
+			}
+		}
+	}
+
+}
