@@ -84,3 +84,38 @@ public class TPSA_WeaponConfig
     public Texture Scope;
     public Texture WeaponGUI;
 }
+
+public class TPSA_WeaponController : MonoBehaviour
+{
+    public TPSA_WeaponConfig[] Weapons = new TPSA_WeaponConfig[0];
+    public TPSA_WeaponConfig CurrentSelectedWeapon;
+
+    public TPSA_WeaponConfig GetWeaponById(int id)
+    {
+        foreach (var w in Weapons)
+        {
+            if (w.WeaponId == id)
+            {
+                return w;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The weapon is no longer held and its model hides.
+    /// </summary>
+    public void DropWeapon(int id)
+    {
+        TPSA_WeaponConfig w = GetWeaponById(id);
+        if (w == null)
+        {
+            return;
+        }
+        w.HasWeapon = false;
+        if (w.WeaponGM != null)
+        {
+            w.WeaponGM.SetActive(false);
+        }
+    }
+}

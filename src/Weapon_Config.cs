@@ -12,7 +12,7 @@ public class Weapon_Config
     /// </summary>
     public int WeaponId;
     public Weapon_Type.Type BulletType;
-    public Fire_Type.Type FireType;
+    public TPSA_FireType.Type FireType;
     public Transform Weapon;
     public GameObject WeaponGM;
     /// <summary>

@@ -5,11 +5,11 @@ public class Weapon_Type
 {
     /// <summary>
     /// Serialized as its integer value, so reordering or inserting members changes what saved data
-    /// means. Sword is 0 and the others count up from it.
+    /// means. Melee is 0 and the others count up from it.
     /// </summary>
     public enum Type
     {
-        Sword = 0,
+        Melee = 0,
         Pistol,
         AK47,
         UMP45,

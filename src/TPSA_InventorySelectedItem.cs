@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TPSA_InventorySelectedItem : MonoBehaviour
+{
+	public TPSA_PlayerInventory Inventory;
+}

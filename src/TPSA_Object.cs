@@ -1,0 +1,9 @@
+public class TPSA_Object
+{
+	public enum Type
+	{
+		None,
+		Item,
+		Weapon
+	}
+}
