@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 //This class is for whole flag capture system
@@ -70,11 +71,9 @@ public class FlagCapture : Photon.MonoBehaviour {
                     {//This ensures that the capturing player is from the opposite team
 
                         ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                        // The actor ID stored here is the local player's rather than the collider
-                        // owner's, so the claim is correct only on the client whose own player
-                        // entered the trigger. Every client runs this trigger, so several clients
-                        // may write at once and the last write wins.
-                        myCustomProperties1.Add("redflagposition", "0" + PhotonNetwork.player.ID.ToString());
+                        // The carrier is the touching player's owner. Every client runs this
+                        // trigger, so several clients may write at once and the last write wins.
+                        myCustomProperties1.Add("redflagposition", "0" + collider.GetComponent<PhotonView>().ownerId.ToString());
                         PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                     }
                     else if (collider.tag == "Red")
@@ -168,7 +167,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                     {//This ensures that the capturing player is from the opposite team
 
                         ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                        myCustomProperties1.Add("blueflagposition", "0" + PhotonNetwork.player.ID.ToString());
+                        myCustomProperties1.Add("blueflagposition", "0" + collider.GetComponent<PhotonView>().ownerId.ToString());
                         PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                     }
                     else if (collider.tag == "Blue")
@@ -271,10 +270,8 @@ public class FlagCapture : Photon.MonoBehaviour {
                     if (PhotonNetwork.room.CustomProperties["redflagposition"].ToString()[0].ToString().Equals("0") && capturingPlayer.GetComponent<PhotonView>().isMine)
                     {
                         ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                        // ToString uses the current culture. A client whose culture uses a comma
-                        // as the decimal mark writes "1" + "3,5" + "," + "2,25", and float.Parse
-                        // then reads the wrong parts.
-                        myCustomProperties1.Add("redflagposition", "1" + transform.position.x.ToString() + "," + transform.position.z.ToString());
+                        // Other clients parse this string, so the numbers are culture-invariant.
+                        myCustomProperties1.Add("redflagposition", "1" + transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture));
                         PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                     }
                 }
@@ -284,7 +281,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 if (PhotonNetwork.room.CustomProperties["redflagposition"].ToString()[0].ToString().Equals("0") && PhotonNetwork.isMasterClient)
                 {
                     ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                    myCustomProperties1.Add("redflagposition", "1" + transform.position.x.ToString() + "," + transform.position.z.ToString());
+                    myCustomProperties1.Add("redflagposition", "1" + transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture));
                     PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                 }
             }
@@ -306,7 +303,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                     if (PhotonNetwork.room.CustomProperties["blueflagposition"].ToString()[0].ToString().Equals("0") && capturingPlayer.GetComponent<PhotonView>().isMine)
                     {
                         ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                        myCustomProperties1.Add("blueflagposition", "1" + transform.position.x.ToString() + "," + transform.position.z.ToString());
+                        myCustomProperties1.Add("blueflagposition", "1" + transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture));
                         PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                     }
                 }
@@ -316,7 +313,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 if (PhotonNetwork.room.CustomProperties["blueflagposition"].ToString()[0].ToString().Equals("0") && PhotonNetwork.isMasterClient)
                 {
                     ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
-                    myCustomProperties1.Add("blueflagposition", "1" + transform.position.x.ToString() + "," + transform.position.z.ToString());
+                    myCustomProperties1.Add("blueflagposition", "1" + transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + transform.position.z.ToString(CultureInfo.InvariantCulture));
                     PhotonNetwork.room.SetCustomProperties(myCustomProperties1);
                 }
             }
@@ -364,7 +361,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 string[] parts = posstring1.Split(',');
                 // The drop position carries no height, so the flag is placed at y = 0 whatever the
                 // terrain height.
-                transform.position = new Vector3(float.Parse(parts[0]), 0, float.Parse(parts[1]));
+                transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     redText.text = "Grab";
                 else
@@ -413,7 +410,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 string posstring = position;
                 string posstring1 = posstring.Substring(1, posstring.Length - 1);
                 string[] parts = posstring1.Split(',');
-                transform.position = new Vector3(float.Parse(parts[0]), 0, float.Parse(parts[1]));
+                transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Return";
                 else
@@ -462,7 +459,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 string posstring = prop["redflagposition"].ToString();
                 string posstring1 = posstring.Substring(1, posstring.Length - 1);
                 string[] parts = posstring1.Split(',');
-                transform.position = new Vector3(float.Parse(parts[0]), 0, float.Parse(parts[1]));
+                transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     redText.text = "Grab";
                 else
@@ -506,7 +503,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 string posstring = prop["blueflagposition"].ToString();
                 string posstring1 = posstring.Substring(1, posstring.Length - 1);
                 string[] parts = posstring1.Split(',');
-                transform.position = new Vector3(float.Parse(parts[0]), 0, float.Parse(parts[1]));
+                transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Return";
                 else

@@ -56,9 +56,9 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour {
 		else
 			footstepVol = Mathf.Clamp01(0.1f + MovementSpeed * 0.35f); 
 		
-		// Speeds under 0.1, negative ones included, use pitch 0.77, so the negative-speed branch
-		// is never reached. Clamp01 caps pitch at 1, which is reached from about speed 0.77.
-		if (MovementSpeed < 0.1)
+		// Speeds within 0.1 of zero use pitch 0.77; backward steps rise with their speed as forward
+		// ones do. Clamp01 caps pitch at 1, which is reached from about speed 0.77.
+		if (Mathf.Abs(MovementSpeed) < 0.1f)
 			footstepPitch = Mathf.Clamp01(0.77f); 
 		else if(MovementSpeed < -0.1f) 
 			footstepPitch = Mathf.Clamp01(0.77f + (MovementSpeed * -1) * 0.3f); 

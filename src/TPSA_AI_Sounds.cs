@@ -23,11 +23,19 @@ public class TPSA_AI_Sounds : MonoBehaviour
 	{
 		AudioClip Sound = null;
 		
-		// Dirty and Gravel have no case here, so those tags and unknown tags give null.
+		// Unknown tags give null.
 		switch ( HitTag ) { 
 		case "Concrete":
 			if(FootstepsConcrete.Length > 0)
 				Sound = FootstepsConcrete[Random.Range(0, FootstepsConcrete.Length)];	 
+			break; 
+		case "Dirty":
+			if(FootstepsDirty.Length > 0)
+				Sound = FootstepsDirty[Random.Range(0, FootstepsDirty.Length)];	
+			break; 
+		case "Gravel":
+			if(FootstepsGravel.Length > 0)
+				Sound = FootstepsGravel[Random.Range(0, FootstepsGravel.Length)];	
 			break; 
 		case "Metal":
 			if(FootstepsMetal.Length > 0)

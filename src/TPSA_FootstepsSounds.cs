@@ -59,7 +59,7 @@ public class TPSA_FootstepsSounds : MonoBehaviour {
 		else
 			footstepVol = Mathf.Clamp01(0.1f + MovementSpeed * 0.35f); 
 		
-		if (MovementSpeed < 0.1)
+		if (Mathf.Abs(MovementSpeed) < 0.1f)
 			footstepPitch = Mathf.Clamp01(0.77f); 
 		else if(MovementSpeed < -0.1f) 
 			footstepPitch = Mathf.Clamp01(0.77f + (MovementSpeed * -1) * 0.3f); 

@@ -254,10 +254,10 @@ public class WeaponUpgrade : MonoBehaviour
         for (int i = 0; i < gunInfo[gunNo].damage.Length; i++)
         {
             // coin is the value cached by the last Start, UpgradeGunCall or Update1 call, not the
-            // live balance. The test is strict, so a balance equal to the price is refused.
+            // live balance. A balance equal to the price covers it.
             if (ProfileManager.Instance.Pstats.guns[gunNo].gunLevel == Level)
             {
-                if (coin > gunInfo[gunNo].price[i])
+                if (coin >= gunInfo[gunNo].price[i])
                 {
                     if (UpgradeWeapon.Instance.damageUp[gunNo] == gunInfo[gunNo].damage[i])
                     {
