@@ -19,6 +19,7 @@ public class BotMatch
 		if (parent == null) g.SetActive(false);
 		g.transform.SetParent(parent);
 		g.transform.localPosition = position;
+		g.transform.localRotation = Quaternion.identity;
 		return g;
 	}
 
