@@ -18,6 +18,7 @@ public static class TPSA_Utils
 		AudioSource source = go.AddComponent<AudioSource>();
 		source.clip = clip;
 		source.volume = volume;
+		source.maxDistance = range;
 		source.Play();
 		Object.Destroy(go, clip.length);
 	}

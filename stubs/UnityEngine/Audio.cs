@@ -20,6 +20,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float pitch = 1f;
 		public float volume = 1f;
+		public float maxDistance = 500f;
 		[NonSerialized] public List<AudioClip> Played = new List<AudioClip>();
 		[NonSerialized] public List<float> PlayedVolumes = new List<float>();
 
