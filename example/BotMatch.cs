@@ -46,7 +46,7 @@ public class BotMatch
 	}
 
 	// Weapon slots 0-7: pistol, AK47, UMP45, M4A1, shotgun, rocket launcher, sword, grenade.
-	static Weapon_Config[] Weapons(Transform owner, GameObject bullet)
+	static Weapon_Config[] Weapons(Transform owner)
 	{
 		var types = new[] { Weapon_Type.Type.Pistol, Weapon_Type.Type.AK47, Weapon_Type.Type.UMP45, Weapon_Type.Type.M4A1, Weapon_Type.Type.Shotgun, Weapon_Type.Type.Missile, Weapon_Type.Type.Melee, Weapon_Type.Type.Grenade };
 		var muzzle = Make("Muzzle", owner, new Vector3(0, 1, 0.8f)).transform;
@@ -144,7 +144,7 @@ public class BotMatch
 		p.AddComponent<PlayerTexture>().tex = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
 		p.AddComponent<PlayerMovement1>();
 		var shooting = p.AddComponent<PlayerShooting2>();
-		shooting.Weapons = Weapons(p.transform, bullet);
+		shooting.Weapons = Weapons(p.transform);
 		shooting.bullet = bullet;
 		shooting.bloodEffect = Prefab("Blood");
 		shooting.sparkEffect = Prefab("Spark");
@@ -163,7 +163,7 @@ public class BotMatch
 		b.GetComponent<BoxCollider>().center = Vector3.up;
 		b.AddComponent<PlayerHealth2>();
 		var bot = b.AddComponent<FireBotPlayer>();
-		bot.Weapons = Weapons(b.transform, bullet);
+		bot.Weapons = Weapons(b.transform);
 		bot.bullet = bullet;
 		bot.bloodEffect = shooting.bloodEffect;
 		bot.sparkEffect = shooting.sparkEffect;
