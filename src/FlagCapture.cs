@@ -90,13 +90,13 @@ public class FlagCapture : Photon.MonoBehaviour {
                                 // Substring(1, Length - 1) strips the state character, so "012"
                                 // yields actor 12. int.Parse throws if nothing follows the "0".
                                 int actorID = int.Parse(PhotonNetwork.room.CustomProperties["blueflagposition"].ToString().Substring(1, PhotonNetwork.room.CustomProperties["blueflagposition"].ToString().Length - 1));
-                                if (PhotonNetwork.player.ID == actorID)
+                                if (PhotonNetwork.player.ID == actorID && collider.GetComponent<PhotonView>().ownerId == actorID)
                                 {//Checks whether the player is the same one
 
 
-                                    // AddScore runs on every client where the ID matches, before
-                                    // the isMine check. Only the local player's own ID can match
-                                    // here.
+                                    // AddScore runs only where both the local player and the
+                                    // touching player are the carrier, so a mate's touch pays
+                                    // nothing.
                                     PhotonNetwork.player.AddScore(250);
                                     {
                                         // Only the owner of the touching player runs the
@@ -180,7 +180,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                                 // This mirrors the red branch: the red flag's carrier ID is read
                                 // so that only the carrier can score with it.
                                 int actorID = int.Parse(PhotonNetwork.room.CustomProperties["redflagposition"].ToString().Substring(1, PhotonNetwork.room.CustomProperties["redflagposition"].ToString().Length - 1));
-                                if (PhotonNetwork.player.ID == actorID)
+                                if (PhotonNetwork.player.ID == actorID && collider.GetComponent<PhotonView>().ownerId == actorID)
                                 {//Checks whether the player is the same one
 
                                     PhotonNetwork.player.AddScore(250);

@@ -328,6 +328,8 @@ public class FlagDomination : Photon.MonoBehaviour
 
 			GameManager.Instance.redFlagcapture = GameManager.Instance.redFlagcapture + 1;
 
+			flagOwnedTeam = "Red";
+
 			flagUIBack.color = TeamColorMange("red");
 
 			flagUI.color = TeamColorMange("blue");
@@ -344,6 +346,8 @@ public class FlagDomination : Photon.MonoBehaviour
 			}
 
 			GameManager.Instance.blueFlagCapture = GameManager.Instance.blueFlagCapture + 1;
+
+			flagOwnedTeam = "Blue";
 
 			flagUIBack.color = TeamColorMange("blue");
 			

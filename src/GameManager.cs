@@ -24,6 +24,14 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
+        // Written once every script has started, so each flag has taken its scene spot as its base.
+        Invoke("StartingRoomProperties", 0);
+
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Flag", 0 } });
+    }
+
+    void StartingRoomProperties()
+    {
         // The flag scripts read these without a check, so the master sets the ones the room lacks.
         if (PhotonNetwork.isMasterClient)
         {
@@ -40,8 +48,6 @@ public class GameManager : MonoBehaviour
                 props.Add("FlagC", "None");
             PhotonNetwork.room.SetCustomProperties(props);
         }
-
-        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Flag", 0 } });
     }
 
     /// <summary>

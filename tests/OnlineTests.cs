@@ -17,7 +17,6 @@ public class OnlineTests : SceneTest
 		PhotonNetwork.player.SetTeam(team);
 	}
 
-	// Built after the flags: Photon answers the master's first room write after every Start, the stand-in at once.
 	void Manager()
 	{
 		var g = Inactive("Manager");
@@ -113,6 +112,39 @@ public class OnlineTests : SceneTest
 		Assert.Equal("Ann OF TEAM red CAPTURED THE FLAG", gm.notificationText.text);
 		Assert.Same(gm.audioclip[1], gm.notificationAudio.Played[0]);
 		Assert.Equal("+250", GameObject.Find("Popup(Clone)").GetComponentInChildren<Text>().text);
+	}
+
+	[Fact]
+	public void MateTouchingHomeFlagPaysTheCarrierNothing()
+	{
+		Scene(PunTeams.Team.red);
+		Flag("RedFlag", Vector3.zero, Red);
+		Flag("BlueFlag", new Vector3(20, 0, 0), Blue);
+		Manager();
+		var me = Avatar("Red", 1, new Vector3(10, 0, 0));
+		var mo = Avatar("Red", PhotonNetwork.JoinOtherPlayer("Mo").ID, new Vector3(10, 0, 10));
+		EngineHost.Run(5.1f);
+		Move(me, 20, 0);
+		Move(me, 10, 5);
+		Move(mo, 0, 0);
+		Assert.Equal(0, PhotonNetwork.player.GetScore());
+		Assert.Equal("01", Prop("blueflagposition"));
+		Move(mo, 10, 10);
+		Move(me, 0, 0);
+		Assert.Equal(250, PhotonNetwork.player.GetScore());
+	}
+
+	[Fact]
+	public void FlagsKeepTheirSceneSpotWhenTheManagerStartsFirst()
+	{
+		Scene(PunTeams.Team.red);
+		Manager();
+		var red = Flag("RedFlag", new Vector3(-12, 0, 3), Red);
+		var blue = Flag("BlueFlag", new Vector3(12, 0, -3), Blue);
+		EngineHost.Run(5.1f);
+		Assert.Equal("2", Prop("redflagposition"));
+		Assert.Equal(new Vector3(-12, 0, 3), red.transform.position);
+		Assert.Equal(new Vector3(12, 0, -3), blue.transform.position);
 	}
 
 	[Fact]
@@ -285,6 +317,26 @@ public class OnlineTests : SceneTest
 		Assert.Equal(0, gm.blueFlagCapture);
 		Assert.Equal(1, gm.redFlagcapture);
 		Assert.Equal(100, PhotonNetwork.player.GetScore());
+	}
+
+	[Fact]
+	public void LateJoinerDoesNotRecaptureItsOwnTeamsZone()
+	{
+		Scene(PunTeams.Team.red);
+		PhotonNetwork.SetMasterClient(PhotonNetwork.JoinOtherPlayer("Host"));
+		PhotonNetwork.room.SetCustomProperties(new Hashtable { { "FlagA", "Red" } });
+		Zone(out _, out var back);
+		Manager();
+		var me = Avatar("Red", 1, new Vector3(10, 0, 0));
+		var bob = Avatar("Blue", PhotonNetwork.JoinOtherPlayer("Bob").ID, new Vector3(-10, 0, 0));
+		EngineHost.Run(5.1f);
+		Move(me, 0, 0, 5.1f);
+		Assert.Equal(0, PhotonNetwork.player.GetScore());
+		Assert.Equal(0, PhotonNetwork.player.CustomProperties["Flag"]);
+		// the other team still captures it
+		Move(me, 10, 0);
+		Move(bob, 0, 0, 5.1f);
+		Assert.Equal(Red, back.color);
 	}
 
 	static GameObject Pickup()
