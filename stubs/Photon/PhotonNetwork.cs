@@ -17,7 +17,7 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName)
 	{
 		room = new Room();
-		player = new PhotonPlayer(1, "", true);
+		player = new PhotonPlayer(1, "");
 		players.Clear();
 		players.Add(player);
 		masterClient = player;
@@ -35,7 +35,7 @@ public static class PhotonNetwork
 	// Host: another client's player joins the room with the next actor number.
 	public static PhotonPlayer JoinOtherPlayer(string nickName)
 	{
-		var other = new PhotonPlayer(players[players.Count - 1].ID + 1, nickName, false);
+		var other = new PhotonPlayer(players[players.Count - 1].ID + 1, nickName);
 		players.Add(other);
 		return other;
 	}

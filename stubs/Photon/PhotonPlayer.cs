@@ -6,14 +6,12 @@ public class PhotonPlayer
 {
 	public readonly int ID;
 	public string NickName;
-	public readonly bool IsLocal;
 	public Hashtable CustomProperties = new Hashtable();
 
-	public PhotonPlayer(int actorID, string nickName, bool isLocal)
+	public PhotonPlayer(int actorID, string nickName)
 	{
 		ID = actorID;
 		NickName = nickName;
-		IsLocal = isLocal;
 	}
 
 	// Merges the keys, then every script gets OnPhotonPlayerPropertiesChanged with { player, changed keys }.

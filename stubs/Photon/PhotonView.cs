@@ -21,11 +21,10 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public bool isMine { get { return owner != null && owner == PhotonNetwork.player; } }
 
-	// The local client is the only real one: All and AllBuffered reach it, Others never,
-	// MasterClient only when it is the master.
+	// The local client is the only real one: All reaches it, MasterClient only when it is the master.
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		if (target == PhotonTargets.Others || (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient))
+		if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)
 			return;
 		foreach (var behaviour in GetComponents<UnityEngine.MonoBehaviour>())
 		{

@@ -7,4 +7,4 @@ public class PunRPCAttribute : Attribute
 {
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered }
+public enum PhotonTargets { All, MasterClient }

@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
@@ -36,21 +34,15 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<string> buttons = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
 		public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
 
-		// Host side: the key is down for the next frame and held until that frame ends.
-		public static void PressKey(KeyCode key)
-		{
-			down.Add(key);
-			held.Add(key);
-		}
+		// Host side: the key is down for the next frame.
+		public static void PressKey(KeyCode key) { down.Add(key); }
 
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
@@ -63,7 +55,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear();
-			held.Clear();
 		}
 
 		internal static void Clear()

@@ -97,8 +97,6 @@ namespace UnityEngine
 			get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public void SetActive(bool value)
 		{
 			if (active == value) return;
@@ -178,7 +176,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
