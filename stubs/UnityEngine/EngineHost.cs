@@ -62,16 +62,19 @@ namespace UnityEngine
 			frame++;
 			now += deltaTime;
 			Time.deltaTime = Time.fixedDeltaTime = deltaTime;
+			var before = timers.ToArray();
 			foreach (var mb in Behaviours())
 				if (!mb.started && Alive(mb))
 				{
 					mb.started = true;
 					Call(mb, "Start", null);
 				}
+			// A method that a Start of this frame invoked with time 0 runs now, before FixedUpdate and Update, as in Unity.
+			RunTimers(timers.Except(before).ToArray());
 			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "FixedUpdate", null);
 			Physics.Step(deltaTime);
 			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "Update", null);
-			RunTimers();
+			RunTimers(timers.ToArray());
 			RunRoutines();
 			foreach (var a in LiveComponents().OfType<Animator>().ToArray())
 			{
@@ -180,9 +183,9 @@ namespace UnityEngine
 			timers.RemoveAll(t => t.mb == (object)mb && (method == null || t.method == method));
 		}
 
-		static void RunTimers()
+		static void RunTimers(Timer[] list)
 		{
-			foreach (var t in timers.ToArray())
+			foreach (var t in list)
 				while (timers.Contains(t) && t.due <= now + Eps)
 				{
 					if (t.mb.destroyed)
