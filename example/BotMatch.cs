@@ -82,6 +82,7 @@ public class BotMatch
 
 		scene.Camera = Make("Main Camera", null, new Vector3(0, 10, -6));
 		scene.Camera.tag = "MainCamera";
+		scene.Camera.transform.localRotation = Quaternion.Euler(60, 0, 0); // looks down on the player
 		scene.Camera.AddComponent<Camera>();
 		scene.Camera.AddComponent<CameraFollow>();
 		var move = Make("Movement");

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class FireBotPlayer :MonoBehaviour
 {
@@ -27,6 +28,7 @@ public class FireBotPlayer :MonoBehaviour
 
 		public bool IsReloading;
 		int bulletLeft;
+		int reloadNo;
 		public GameObject bullet;
 		void Start() {
 		anim = GetComponent<Animator>();
@@ -89,7 +91,7 @@ public class FireBotPlayer :MonoBehaviour
 					{
 						if(ManagerBotPlayer.Instance.pc[i].player && ManagerBotPlayer.Instance.pc[i].player.name.Equals(gameObject.name))
 						{
-							shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage + "," + CurrentSelectedWeapon.WeaponId).ToString()+","+i, SendMessageOptions.DontRequireReceiver);
+							shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId).ToString()+","+i, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}
@@ -146,12 +148,13 @@ public class FireBotPlayer :MonoBehaviour
 
 				if( CurrentSelectedWeapon.BulletsLeft > 0){
 		CurrentSelectedWeapon.BulletsLeft--;
-		IKArmSolverLeft.IsActive = false;
 		ChangeWeapon();
+		IKArmSolverLeft.IsActive = false;
 		StartCoroutine(waitThrowGrenade());
 		}else{
 		WeaponId = tmpWeaponId;
 		ChangeWeapon();
+		granade = true;
 		}
 	}
 	}
@@ -202,10 +205,10 @@ public class FireBotPlayer :MonoBehaviour
 				TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.ReloadSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.6f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
 			}
 
-			StartCoroutine(waitReload());
+			StartCoroutine(waitReload(reloadNo));
 		}
 
-		IEnumerator waitReload() {
+		IEnumerator waitReload(int no) {
 	
 
 			// Missile and shotgun keep both IK arms and skip the reload animation.
@@ -224,8 +227,12 @@ public class FireBotPlayer :MonoBehaviour
 			}
 			yield return new WaitForSeconds(1.9f);
 
-			// Only the left arm IK is restored; the right stays as it was set.
 			IKArmSolverLeft.IsActive = true;
+			IKArmSolverRight.IsActive = true;
+
+			// A weapon switch since this reload started cancels it.
+			if (no != reloadNo)
+				yield break;
 
 			// Reserve larger than a magazine: top up fully. Example: total 30, left 10, reserve 90
 			// gives left 30, reserve 70.
@@ -259,9 +266,10 @@ public class FireBotPlayer :MonoBehaviour
 			CurrentSelectedWeapon = Weapons[WeaponId];
 
 		anim.SetInteger("Weapon", CurrentSelectedWeapon.WeaponId);
-		// Switching cancels a running reload flag; the pending waitReload still refills the new
-		// weapon's ammo.
+		// Switching cancels a running reload: the flag clears and the pending waitReload ends
+		// without refilling.
 		IsReloading = false;
+		reloadNo++;
 		// Dead bots keep their visible weapon and IK unchanged.
 		if(gameObject.GetComponent<PlayerHealth2>().currentHealth>0)
 		{

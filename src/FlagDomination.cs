@@ -14,6 +14,8 @@ public class FlagDomination : Photon.MonoBehaviour
 
 	string flagOwnedTeam = "general";
 
+	string flagCountedTeam = "general"; // the team whose flag count holds this flag
+
 	public Texture2D[] flagTexture;
 
 	float flagCaptureTime = 5f; // time in seconds to capture the flag - longer time makes it harder to capture
@@ -317,16 +319,18 @@ public class FlagDomination : Photon.MonoBehaviour
 	{
 		var v = PhotonNetwork.room.CustomProperties[gameObject.name];
 
-		if (v.Equals("Red"))
+		if ("Red".Equals(v))
 		{
-			// The back image colour serves as the record of the previous owner. The other team's
-			// count drops only if this flag was shown as theirs.
-			if (flagUIBack.color == TeamColorMange("blue"))
+			// The other team's count drops only if this flag was counted as theirs. Update has
+			// already recoloured the UI for the capturer, so the colours can't tell.
+			if (flagCountedTeam == "Blue")
 			{
 				GameManager.Instance.blueFlagCapture = GameManager.Instance.blueFlagCapture - 1;
 			}
 
 			GameManager.Instance.redFlagcapture = GameManager.Instance.redFlagcapture + 1;
+
+			flagCountedTeam = "Red";
 
 			flagOwnedTeam = "Red";
 
@@ -338,14 +342,16 @@ public class FlagDomination : Photon.MonoBehaviour
 
 			FlagUIMap.transform.GetChild(1).GetComponent<Image>().color = TeamColorMange("blue");
 		}
-		else if (v.Equals("Blue"))
+		else if ("Blue".Equals(v))
 		{
-			if (flagUIBack.color == TeamColorMange("red"))
+			if (flagCountedTeam == "Red")
 			{
 				GameManager.Instance.redFlagcapture = GameManager.Instance.redFlagcapture - 1;
 			}
 
 			GameManager.Instance.blueFlagCapture = GameManager.Instance.blueFlagCapture + 1;
+
+			flagCountedTeam = "Blue";
 
 			flagOwnedTeam = "Blue";
 

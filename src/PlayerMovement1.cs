@@ -24,6 +24,12 @@ public class PlayerMovement1 : Photon.MonoBehaviour
 
     private void Awake()
     {
+        // In a room only the local player's own instance takes the sticks, camera and minimap.
+        if (GetComponent<PhotonView>() && !GetComponent<PhotonView>().isMine)
+        {
+            enabled = false;
+            return;
+        }
         anim = GetComponent<Animator>();
         playerRigidbody = GetComponent<Rigidbody>();
         cam = Camera.main.transform;
@@ -74,7 +80,7 @@ public class PlayerMovement1 : Photon.MonoBehaviour
 
     void Move(float h, float v, Vector3 move1)
     {
-        movement.Set(h, 0, v);
+        movement = move1;
         // Normalizing keeps diagonal speed equal to straight speed. For example, speed 6 with a
         // 0.02 s step moves 0.12 units.
         movement = movement.normalized * speed * Time.deltaTime;
@@ -117,7 +123,7 @@ public class PlayerMovement1 : Photon.MonoBehaviour
             turnSpeed = Mathf.Min(8 * Time.deltaTime, 1f);
             smoothRot = Quaternion.Slerp(smoothRot, rot, turnSpeed);
 
-            playerRigidbody.MoveRotation(rot);
+            playerRigidbody.MoveRotation(smoothRot);
         }
 
          

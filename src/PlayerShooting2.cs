@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,6 +31,7 @@ public class PlayerShooting2 : MonoBehaviour {
     public bool granade = true;
     private bool IsReloading;
     private int bulletLeft;
+    private int reloadNo;
     public GameObject bullet;
 
     public List<int> gunSelected = new List<int>();
@@ -270,7 +272,7 @@ public class PlayerShooting2 : MonoBehaviour {
                         {
                             // The payload is comma-separated damage, weapon id and shooter slot,
                             // for example "25,2,3".
-                            shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage + "," + CurrentSelectedWeapon.WeaponId).ToString() + "," + i, SendMessageOptions.DontRequireReceiver);
+                            shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId).ToString() + "," + i, SendMessageOptions.DontRequireReceiver);
                         }
                     }
                 }
@@ -315,14 +317,15 @@ public class PlayerShooting2 : MonoBehaviour {
                     CurrentSelectedWeapon.BulletsLeft--;
                     ManagerBotPlayer.Instance.bomLeftText.text = CurrentSelectedWeapon.BulletsLeft + "";
                     ManagerBotPlayer.Instance.bulletLeftText.text = CurrentSelectedWeapon.BulletsLeft + " /";
-                    IKArmSolverLeft.IsActive = false;
                     ChangeWeapon();
+                    IKArmSolverLeft.IsActive = false;
                     StartCoroutine(waitThrowGrenade());
                 }
                 else
                 {
                     WeaponId = tmpWeaponId;
                     ChangeWeapon();
+                    granade = true;
                 }
             }
         }
@@ -398,14 +401,14 @@ public class PlayerShooting2 : MonoBehaviour {
         {
             TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.ReloadSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.6f, CurrentSelectedWeapon.MuzzleFlashPosition, 1);
         }
-        StartCoroutine(waitReload());
+        StartCoroutine(waitReload(reloadNo));
     }
 
     /// <summary>
     /// Missile and shotgun skip the reload animation and keep their arm IK. Every reload takes 2 s
-    /// in total.
+    /// in total; a weapon switch in the meantime cancels it.
     /// </summary>
-    IEnumerator waitReload()
+    IEnumerator waitReload(int no)
     {
         if (CurrentSelectedWeapon.BulletType == Weapon_Type.Type.Missile || CurrentSelectedWeapon.BulletType == Weapon_Type.Type.Shotgun)
         {
@@ -429,6 +432,11 @@ public class PlayerShooting2 : MonoBehaviour {
       
         yield return new WaitForSeconds(1.9f);
         IKArmSolverLeft.IsActive = true;
+        IKArmSolverRight.IsActive = true;
+        if (no != reloadNo)
+        {
+            yield break;
+        }
         // When the reserve exceeds a full clip, the clip is topped up from the reserve. For
         // example, clip 30 with 5 left and reserve 90 moves 25 rounds and leaves 65.
         if (CurrentSelectedWeapon.MaxBullets > CurrentSelectedWeapon.bulletTotal && IsReloading == true)
@@ -491,8 +499,9 @@ public class PlayerShooting2 : MonoBehaviour {
         CurrentSelectedWeapon = Weapons[WeaponId];
 
         anim.SetInteger("Weapon", CurrentSelectedWeapon.WeaponId);
-        // Switching clears the reload flag, but a waitReload already running still completes.
+        // Switching clears the reload flag and cancels a waitReload already running.
         IsReloading = false;
+        reloadNo++;
         // The sword (6) and the grenade (7) hide the ammo counts.
         if (CurrentSelectedWeapon.WeaponId == 6 || CurrentSelectedWeapon.WeaponId == 7)
         {

@@ -115,8 +115,10 @@ public class TPSA_AI : MonoBehaviour
 	private void OnAnimatorMove()
 	{
 		// Root motion drives the agent: animator displacement over frame time becomes the agent
-		// velocity. Example: 0.05 units in a 0.02 s frame gives 2.5 units/s.
-		Agent.velocity = aiAnimator.deltaPosition / Time.deltaTime;
+		// velocity. Example: 0.05 units in a 0.02 s frame gives 2.5 units/s. A frame with no time
+		// (paused) leaves the velocity as it was.
+		if(Time.deltaTime > 0)
+			Agent.velocity = aiAnimator.deltaPosition / Time.deltaTime;
 		aiTransform.rotation = aiAnimator.rootRotation;
 	}
 	
@@ -404,7 +406,12 @@ public class TPSA_AI : MonoBehaviour
 					Brain.GoToStatus = GoToStatus.ReachLocation;
 					GoToReachLocation(aiTransform.position);
 				}
-				else return;
+				else
+				{
+					// Already there: the order is still being tried until the 1.8 s pass.
+					Brain.GoToStatus = GoToStatus.Trying;
+					return;
+				}
 			}
 		}
 		else

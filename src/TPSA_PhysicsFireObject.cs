@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class TPSA_PhysicsFireObject : MonoBehaviour
 {
@@ -63,7 +64,8 @@ public class TPSA_PhysicsFireObject : MonoBehaviour
                 else if (oc.gameObject.tag != "Untagged")
                 {
                     // Other tagged objects get 100 within 1 unit, then falloff; e.g. radius 5 at
-                    // distance 2 gives (1 - 0.4) * 100 = 60.
+                    // distance 2 gives (1 - 0.4) * 100 = 60. The receiver splits on commas, so the
+                    // number is written culture-invariant.
                     if (distance <= 1f)
                     {
                         if (rocket) {
@@ -76,10 +78,10 @@ public class TPSA_PhysicsFireObject : MonoBehaviour
                     else if (distance <= DamageRange)
                     {
                         if (rocket) {
-                            oc.SendMessageUpwards("ReceiveDamage", (((1f - Mathf.Abs(distance / DamageRange)) * 100f).ToString() + ",5," + player), SendMessageOptions.DontRequireReceiver);
+                            oc.SendMessageUpwards("ReceiveDamage", (((1f - Mathf.Abs(distance / DamageRange)) * 100f).ToString(CultureInfo.InvariantCulture) + ",5," + player), SendMessageOptions.DontRequireReceiver);
                         }
                         else {
-                            oc.SendMessageUpwards("ReceiveDamage", (((1f - Mathf.Abs(distance / DamageRange)) * 100f).ToString() + ",7," + player), SendMessageOptions.DontRequireReceiver);
+                            oc.SendMessageUpwards("ReceiveDamage", (((1f - Mathf.Abs(distance / DamageRange)) * 100f).ToString(CultureInfo.InvariantCulture) + ",7," + player), SendMessageOptions.DontRequireReceiver);
                         }
                     }
                 }

@@ -226,6 +226,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
         Texture tmpImage = target.InventoryImage;
         int tmpId = target.Id;
 		int tmpQtd = target.Qtd;
+        bool tmpEmpty = target.Empty;
 
         // The list is chosen by the held item's type, so the target is assumed to sit in the same
         // list.
@@ -237,7 +238,8 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Items[target.Position].InventoryImage = movingItem.InventoryImage;
             Items[target.Position].Id = movingItem.Id;
 			Items[target.Position].Qtd = movingItem.Qtd;
-            // Empty, Locked and Active stay with each slot and are not swapped.
+            Items[target.Position].Empty = movingItem.Empty;
+            // Locked and Active stay with each slot and are not swapped.
             Items[target.Position].isMoving = false;
 
             Items[tmpPos].Name = tmpName;
@@ -246,6 +248,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Items[tmpPos].InventoryImage = tmpImage;
             Items[tmpPos].Id = tmpId;
 			Items[tmpPos].Qtd = tmpQtd;
+            Items[tmpPos].Empty = tmpEmpty;
             Items[tmpPos].isMoving = false;
         }
         else
@@ -257,6 +260,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Weapons[target.Position].InventoryImage = movingItem.InventoryImage;
             Weapons[target.Position].Id = movingItem.Id;
 			Weapons[target.Position].Qtd = movingItem.Qtd;
+            Weapons[target.Position].Empty = movingItem.Empty;
             Weapons[target.Position].isMoving = false;
 
 
@@ -266,6 +270,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Weapons[tmpPos].InventoryImage = tmpImage;
             Weapons[tmpPos].Id = tmpId;
 			Weapons[tmpPos].Qtd = tmpQtd;
+            Weapons[tmpPos].Empty = tmpEmpty;
             Weapons[tmpPos].isMoving = false;
         }
 
@@ -318,9 +323,9 @@ public class TPSA_PlayerInventory : MonoBehaviour
 
                 x += 92; // coloca em conluna os prefabs na hierarquia da unity
 
-                // Row wrap is fixed at n == 5, matching only the default ItemsPerLine of 5;
-                // columns are 92 apart and rows 70 apart, starting at (9, -10).
-                if (n == 5)
+                // A row wraps after ItemsPerLine + 1 slots; columns are 92 apart and rows 70 apart,
+                // starting at (9, -10).
+                if (n == ItemsPerLine)
                 {
                     x = 9;
                     y -= 70;
@@ -377,7 +382,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
                 Weapons.Add(script);
                 x += 92;
 
-                if (n == 5)
+                if (n == ItemsPerLine)
                 {
                     x = 9;
                     y -= 70;

@@ -48,6 +48,8 @@ public class BotMatchTests : SceneTest
 		Assert.Equal(9, gun.BulletsLeft);
 		Assert.Equal(90, enemy.GetComponent<PlayerHealth2>().currentHealth);
 		Assert.Equal("10,1,1", enemy.GetComponent<Probe>().last);
+		German(() => { gun.Damage = 2.5f; bot.GunFire(); });
+		Assert.Equal("2.5,1,1", enemy.GetComponent<Probe>().last);
 		Assert.False(bot.shoot);
 		EngineHost.Run(0.3f);
 		Assert.True(bot.shoot);
@@ -62,6 +64,16 @@ public class BotMatchTests : SceneTest
 		EngineHost.Run(2.1f);
 		Assert.Equal(4, gun.BulletsLeft);
 		Assert.Equal(0, gun.MaxBullets);
+		Assert.True(bot.IKArmSolverRight.IsActive);
+
+		// A switch while reloading cancels the reload.
+		gun.BulletsLeft = 0;
+		gun.MaxBullets = 20;
+		EngineHost.Run(1f);
+		bot.MyWeapon(3);
+		bot.Weapons[3].BulletsLeft = 5;
+		EngineHost.Run(1.1f);
+		Assert.Equal(5, bot.Weapons[3].BulletsLeft);
 	}
 
 	[Fact]
@@ -97,7 +109,7 @@ public class BotMatchTests : SceneTest
 
 		// Inside the dead zone the player turns but does not move.
 		scene.Movement.axisX.axisValue = 0.25f;
-		EngineHost.Run(0.2f);
+		EngineHost.Run(0.6f);
 		Assert.Equal(Vector3.zero, player.position);
 		Assert.True(player.forward.x > 0.99f);
 
@@ -107,6 +119,26 @@ public class BotMatchTests : SceneTest
 		Assert.Equal(6f, player.position.x, 1);
 		Assert.True(player.forward.z < -0.99f);
 		Assert.Equal(offset, scene.Camera.transform.position - player.position);
+	}
+
+	[Fact]
+	public void RemotePlayerLeavesSticksCameraAndMinimapToTheLocalOne()
+	{
+		PhotonNetwork.CreateRoom("room");
+		var scene = BotMatch.Load();
+		var remote = new GameObject("Remote");
+		remote.SetActive(false);
+		remote.AddComponent<Animator>();
+		remote.AddComponent<Rigidbody>().useGravity = false;
+		remote.AddComponent<PhotonView>().ownerId = PhotonNetwork.JoinOtherPlayer("Bob").ID;
+		remote.AddComponent<PlayerMovement1>();
+		remote.SetActive(true);
+		scene.Movement.axisX.axisValue = 1f;
+		EngineHost.Run(0.5f);
+		Assert.Same(scene.Player, scene.MiniMap.GetComponent<bl_MiniMap>().m_Target);
+		Assert.Same(scene.Player.transform, scene.Camera.GetComponent<CameraFollow>().target);
+		Assert.Equal(Vector3.zero, remote.transform.position);
+		Assert.True(scene.Player.transform.position.x > 2);
 	}
 
 	[Fact]
@@ -139,12 +171,22 @@ public class BotMatchTests : SceneTest
 		EngineHost.Run(2.1f);
 		Assert.Equal(12, pistol.BulletsLeft);
 		Assert.Equal("44", hud.maxBulletText.text);
+		Assert.True(shooting.IKArmSolverRight.IsActive);
 
 		// An empty clip reloads on its own.
 		pistol.BulletsLeft = 0;
 		EngineHost.Run(2.1f);
 		Assert.Equal(12, pistol.BulletsLeft);
 		Assert.Equal(32, pistol.MaxBullets);
+
+		// A switch while reloading cancels the reload.
+		pistol.BulletsLeft = 5;
+		shooting.Reload();
+		EngineHost.Run(1f);
+		shooting.MyWeapon();
+		shooting.CurrentSelectedWeapon.BulletsLeft = 5;
+		EngineHost.Run(1.1f);
+		Assert.Equal(5, shooting.CurrentSelectedWeapon.BulletsLeft);
 	}
 
 	[Fact]
@@ -180,6 +222,7 @@ public class BotMatchTests : SceneTest
 		shooting.GranadeTrowDown();
 		Assert.Equal(0, shooting.WeaponId);
 		Assert.Equal(before, Clones("Projectile"));
+		Assert.True(shooting.granade);
 
 		shooting.SwordInHand();
 		Assert.Equal(6, shooting.WeaponId);

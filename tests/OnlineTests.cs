@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -67,15 +66,6 @@ public class OnlineTests : SceneTest
 	static Image Mark(GameObject flag) { return flag.GetComponent<bl_MiniMapItem>().cacheItem.GetComponent<Image>(); }
 	static string Label(GameObject flag) { return Mark(flag).transform.GetChild(0).GetComponent<Text>().text; }
 	static string Prop(string key) { return PhotonNetwork.room.CustomProperties[key] + ""; }
-
-	// Runs the test where the decimal mark is a comma.
-	static void German(System.Action test)
-	{
-		var culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { test(); }
-		finally { CultureInfo.CurrentCulture = culture; }
-	}
 
 	static void Move(GameObject g, float x, float z, float seconds = 0.1f)
 	{
@@ -337,6 +327,27 @@ public class OnlineTests : SceneTest
 		Move(me, 10, 0);
 		Move(bob, 0, 0, 5.1f);
 		Assert.Equal(Red, back.color);
+	}
+
+	[Fact]
+	public void NonMasterMovesTheTeamCountsWhenTheMastersWriteFollowsItsOwnUpdate()
+	{
+		Scene(PunTeams.Team.red);
+		PhotonNetwork.SetMasterClient(PhotonNetwork.JoinOtherPlayer("Host"));
+		Zone(out _, out _);
+		Manager();
+		var me = Avatar("Red", 1, new Vector3(10, 0, 0));
+		var bob = Avatar("Blue", PhotonNetwork.JoinOtherPlayer("Bob").ID, new Vector3(-10, 0, 0));
+		EngineHost.Run(5.1f); // the zone has no owner in the room yet
+		Assert.Empty(EngineHost.Exceptions);
+		Move(bob, 0, 0, 5.1f);
+		PhotonNetwork.room.SetCustomProperties(new Hashtable { { "FlagA", "Blue" } });
+		Assert.Equal(1, gm.blueFlagCapture);
+		Move(bob, -10, 0);
+		Move(me, 0, 0, 5.1f);
+		PhotonNetwork.room.SetCustomProperties(new Hashtable { { "FlagA", "Red" } });
+		Assert.Equal(0, gm.blueFlagCapture);
+		Assert.Equal(1, gm.redFlagcapture);
 	}
 
 	static GameObject Pickup()

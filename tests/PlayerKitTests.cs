@@ -111,27 +111,32 @@ public class PlayerKitTests : SceneTest
 	[Fact]
 	public void GrenadeBlastsOnceOnImpactWithUpgradedRadius()
 	{
-		var clip = new AudioClip("bang");
-		var ball = Ball(false, true, clip);
-		var enemy = Body<Rec>("E", "Enemy", 0, 0, 3);
-		var farEnemy = Body<Rec>("E2", "Enemy", 0, 0, -6);
-		var near = Body<Rec>("P", "Player", 0, 0, -0.8f);
-		var mid = Body<PlayerHealth2>("P2", "Player", 0, -3, 0);
-		var edge = Body<Rec>("P3", "Player", 0, 0, -4.3f, 1); // collider reaches in, origin is out of range
-		var plain = Body<Rec>("U", "Untagged", 0, 2, 0);
+		German(() =>
+		{
+			var clip = new AudioClip("bang");
+			var ball = Ball(false, true, clip);
+			var enemy = Body<Rec>("E", "Enemy", 0, 0, 3);
+			var farEnemy = Body<Rec>("E2", "Enemy", 0, 0, -6);
+			var near = Body<Rec>("P", "Player", 0, 0, -0.8f);
+			var mid = Body<PlayerHealth2>("P2", "Player", 0, -3, 0);
+			var frac = Body<PlayerHealth2>("P4", "Player", 0, 0, 2.5f);
+			var edge = Body<Rec>("P3", "Player", 0, 0, -4.3f, 1); // collider reaches in, origin is out of range
+			var plain = Body<Rec>("U", "Untagged", 0, 2, 0);
 
-		Step();
-		Assert.Equal(new object[] { "200,7" }, enemy.Got);
-		Assert.Equal(new object[] { "100,7,3" }, near.Got);
-		Assert.Equal(75f, mid.currentHealth, 3); // (1 - 3/4) * 100
-		Assert.Empty(farEnemy.Got);
-		Assert.Empty(edge.Got);
-		Assert.Empty(plain.Got);
-		Assert.True(ball == null);
-		Assert.NotNull(GameObject.Find("Boom(Clone)"));
-		Assert.Contains(clip, GameObject.Find("Sound").GetComponent<AudioSource>().Played);
-		EngineHost.Run(2f);
-		Assert.Null(GameObject.Find("Boom(Clone)"));
+			Step();
+			Assert.Equal(new object[] { "200,7" }, enemy.Got);
+			Assert.Equal(new object[] { "100,7,3" }, near.Got);
+			Assert.Equal(75f, mid.currentHealth, 3); // (1 - 3/4) * 100
+			Assert.Equal(62.5f, frac.currentHealth, 3); // written "37.5" where the decimal mark is a comma
+			Assert.Empty(farEnemy.Got);
+			Assert.Empty(edge.Got);
+			Assert.Empty(plain.Got);
+			Assert.True(ball == null);
+			Assert.NotNull(GameObject.Find("Boom(Clone)"));
+			Assert.Contains(clip, GameObject.Find("Sound").GetComponent<AudioSource>().Played);
+			EngineHost.Run(2f);
+			Assert.Null(GameObject.Find("Boom(Clone)"));
+		});
 	}
 
 	[Fact]
@@ -330,6 +335,7 @@ public class PlayerKitTests : SceneTest
 		inv.MoveItem(inv.Items[4]);
 		Assert.Equal("Ammo", inv.Items[4].Name);
 		Assert.Equal(3, inv.Items[4].Qtd);
+		Assert.True(!inv.Items[4].Empty && inv.Items[1].Empty);
 		Assert.True(inv.Items[1].Name == "Item" && inv.Items[1].Qtd == 0);
 		Assert.False(inv.IsMovingItem);
 		inv.MoveItem(inv.Items[1]);
@@ -365,6 +371,7 @@ public class PlayerKitTests : SceneTest
 		inv.MoveItem(W[2]);
 		Assert.Equal(2, W[2].Id);
 		Assert.Equal(0, W[0].Id);
+		Assert.True(!W[2].Empty && W[0].Empty);
 	}
 
 	// Job 19

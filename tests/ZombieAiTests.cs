@@ -129,6 +129,10 @@ public class ZombieAiTests : SceneTest
 	public void GoToOrderOutranksThePlayerAndEndsOnTimeOutOrArrival()
 	{
 		var z = Zombie(new Vector3(0, 0, 12));
+		z.Sensor.GoTo = true; // to where it already stands
+		z.Sensor.GoToPosition = new Vector3(0.05f, 0, 0);
+		EngineHost.Run(2);
+		Assert.Equal(TPSA_AI.GoToStatus.ReachLocation, z.Brain.GoToStatus);
 		z.Brain.GoToTimeOut = 5;
 		z.Sensor.GoTo = true;
 		z.Sensor.GoToPosition = new Vector3(0, 0, 6);
