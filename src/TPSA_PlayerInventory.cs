@@ -536,7 +536,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
     /// <summary>
     /// An out-of-range pos throws from the list indexer rather than returning null.
     /// </summary>
-    public TPSA_InventoryItem GetIInventorytemByPosition(int pos, bool weapon = false)
+    public TPSA_InventoryItem GetInventoryItemByPosition(int pos, bool weapon = false)
     {
         if(!weapon && Items[pos] != null)
         {
@@ -552,7 +552,7 @@ public class TPSA_PlayerInventory : MonoBehaviour
     /// <summary>
     /// Id 0 or less matches by type alone and returns the first such slot, empty or not.
     /// </summary>
-    public TPSA_InventoryItem GetIInventoryItemByType(TPSA_Object.Type type, int id = 0)
+    public TPSA_InventoryItem GetInventoryItemByType(TPSA_Object.Type type, int id = 0)
     {
         var count = Items.Count;
         if (count > 0)

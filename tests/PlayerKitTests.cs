@@ -323,11 +323,11 @@ public class PlayerKitTests : SceneTest
 		Assert.False(med.InventoryImageObj.enabled);
 		Assert.Equal("", med.ItemQtd.text);
 
-		Assert.Same(inv.Items[1], inv.GetIInventoryItemByType(I, 2));
-		Assert.Same(med, inv.GetIInventoryItemByType(I));
-		Assert.Null(inv.GetIInventoryItemByType(TPSA_Object.Type.Weapon));
-		Assert.Same(inv.Items[1], inv.GetIInventorytemByPosition(1));
-		Assert.Same(inv.Weapons[2], inv.GetIInventorytemByPosition(2, true));
+		Assert.Same(inv.Items[1], inv.GetInventoryItemByType(I, 2));
+		Assert.Same(med, inv.GetInventoryItemByType(I));
+		Assert.Null(inv.GetInventoryItemByType(TPSA_Object.Type.Weapon));
+		Assert.Same(inv.Items[1], inv.GetInventoryItemByPosition(1));
+		Assert.Same(inv.Weapons[2], inv.GetInventoryItemByPosition(2, true));
 		inv.AddItem("Medkit", 1, I, "heals", 4, tex); // an emptied slot is refilled, not stacked
 		Assert.False(med.Empty);
 
