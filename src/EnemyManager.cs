@@ -77,9 +77,9 @@ public class EnemyManager : MonoBehaviour
 				freeSpawnPointsEnemy.RemoveAt(randomSpawnPointEnemy);
 
 				
-				var enemys = Instantiate(enemy[Random.Range(0, enemy.Length)], spawnPointEnemy.position, spawnPointEnemy.rotation);
-				enemys.transform.parent = transform;
-				enemys.name = "Enemy";
+				var newEnemy = Instantiate(enemy[Random.Range(0, enemy.Length)], spawnPointEnemy.position, spawnPointEnemy.rotation);
+				newEnemy.transform.parent = transform;
+				newEnemy.name = "Enemy";
 	}
 	public void BossEnemySpawn(int length)
 	{
@@ -102,8 +102,8 @@ public class EnemyManager : MonoBehaviour
 
 				freeSpawnPointsEnemy.RemoveAt(randomSpawnPointEnemy);
 
-				var enemys = Instantiate(bossEnemy[Random.Range(0, bossEnemy.Length)], spawnPointEnemy.position, spawnPointEnemy.rotation);
-				enemys.transform.parent = transform;
-				enemys.name = "Enemy";
+				var newEnemy = Instantiate(bossEnemy[Random.Range(0, bossEnemy.Length)], spawnPointEnemy.position, spawnPointEnemy.rotation);
+				newEnemy.transform.parent = transform;
+				newEnemy.name = "Enemy";
 	}
 }

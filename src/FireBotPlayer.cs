@@ -171,8 +171,8 @@ public class FireBotPlayer :MonoBehaviour
 			}
 		}
 
-		Rigidbody bullet = go.GetComponent<Rigidbody>();
-		bullet.GetComponent<Rigidbody>().AddForce(transform.forward * (10) + transform.up*(3), ForceMode.Impulse);
+		Rigidbody rigidbody = go.GetComponent<Rigidbody>();
+		rigidbody.GetComponent<Rigidbody>().AddForce(transform.forward * (10) + transform.up*(3), ForceMode.Impulse);
 
 	}
 

@@ -7,15 +7,15 @@ public class FlagCapture : Photon.MonoBehaviour {
 
     private GameObject capturingPlayer;
 
-    private Vector3 startPosition1;
+    private Vector3 startPosition;
     private UnityEngine.UI.Text redText;
     private UnityEngine.UI.Text blueText;
 
-    private string s;
+    private string notification;
 
     void Start()
     {
-        startPosition1 = transform.position;
+        startPosition = transform.position;
         Invoke("UpdateFlagCaptureAll", 5);
         Invoke("FlagColorChange", 5);
     }
@@ -110,10 +110,10 @@ public class FlagCapture : Photon.MonoBehaviour {
                                             // GenerateNotification on the receiving side is
                                             // expected to split on commas, so a nickname
                                             // containing a comma would shift the fields.
-                                            s = "2," + collider.GetComponent<PhotonView>().owner.NickName + "," + collider.GetComponent<PhotonView>().owner.GetTeam();
+                                            notification = "2," + collider.GetComponent<PhotonView>().owner.NickName + "," + collider.GetComponent<PhotonView>().owner.GetTeam();
                                             GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
                                             GameManager.Instance.notificationAudio.Play();
-                                            collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, s);
+                                            collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
                                             int flagno = 0;
                                             // A missing "Flag" property becomes "" after
                                             // concatenation, and int.Parse throws on it. The
@@ -190,10 +190,10 @@ public class FlagCapture : Photon.MonoBehaviour {
                                         {
                                             GameManager.Instance.ScorePopup(new Vector3(transform.position.x, transform.position.y + 5, transform.position.z), 250);
                                             GameManager.Instance.GenerateNotification("1,FLAG CAPTURED",3);
-                                            s = "2," + collider.GetComponent<PhotonView>().owner.NickName + "," + collider.GetComponent<PhotonView>().owner.GetTeam();
+                                            notification = "2," + collider.GetComponent<PhotonView>().owner.NickName + "," + collider.GetComponent<PhotonView>().owner.GetTeam();
                                             GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
                                             GameManager.Instance.notificationAudio.Play();
-                                            collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, s);
+                                            collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
                                             int flagno = 0;
                                             flagno = int.Parse(collider.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
                                             flagno = flagno + 1;
@@ -369,9 +369,9 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (position[0].ToString().Equals("2"))
             {//Put the flag at it's starting point
-                // startPosition1 is taken in Start, so the scene placement of the flag is its
+                // startPosition is taken in Start, so the scene placement of the flag is its
                 // base.
-                transform.position = startPosition1;
+                transform.position = startPosition;
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     redText.text = "Grab";
                 else
@@ -418,7 +418,7 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (position[0].ToString().Equals("2"))
             {//Put the flag at it's starting point
-                transform.position = startPosition1;
+                transform.position = startPosition;
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Defend";
                 else
@@ -470,7 +470,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                 // Clearing the carrier stops Update from dragging the flag back to the old carrier
                 // after a return or a capture.
                 capturingPlayer = null;
-                transform.position = startPosition1;
+                transform.position = startPosition;
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     redText.text = "Grab";
                 else
@@ -512,7 +512,7 @@ public class FlagCapture : Photon.MonoBehaviour {
             else if (prop["blueflagposition"].ToString()[0].ToString().Equals("2"))
             {
                 capturingPlayer = null;
-                transform.position = startPosition1;
+                transform.position = startPosition;
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Defend";
                 else

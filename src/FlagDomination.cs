@@ -30,7 +30,7 @@ public class FlagDomination : Photon.MonoBehaviour
 
 	GameObject FlagUIMap;
 
-	string s;
+	string notification;
 
 	Animator anim;
 
@@ -194,13 +194,13 @@ public class FlagDomination : Photon.MonoBehaviour
 
 							GameManager.Instance.GenerateNotification("1,FLAG CAPTURED", 3f);
 
-							s = "2," + capturingPlayer.GetComponent<PhotonView>().owner.NickName + "," + capturingPlayer.GetComponent<PhotonView>().owner.GetTeam();
+							notification = "2," + capturingPlayer.GetComponent<PhotonView>().owner.NickName + "," + capturingPlayer.GetComponent<PhotonView>().owner.GetTeam();
 
 							GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
 
 							GameManager.Instance.notificationAudio.Play();
 
-							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, s);
+							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
 
 							int flagCount = 0;
 
@@ -250,13 +250,13 @@ public class FlagDomination : Photon.MonoBehaviour
 
 							GameManager.Instance.GenerateNotification("1,FLAG CAPTURED", 3f);
 
-							s = "2," + capturingPlayer.GetComponent<PhotonView>().owner.NickName + "," + capturingPlayer.GetComponent<PhotonView>().owner.GetTeam();
+							notification = "2," + capturingPlayer.GetComponent<PhotonView>().owner.NickName + "," + capturingPlayer.GetComponent<PhotonView>().owner.GetTeam();
 
 							GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
 							
 							GameManager.Instance.notificationAudio.Play();
 
-							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, s);
+							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
 
 							int flagCount = 0;
 

@@ -127,9 +127,9 @@ public class TPSA_AI_BigZombieBehaviour : TPSA_AI
 		if(aiAnimator.GetCurrentAnimatorStateInfo(0).tagHash != AttackHashTag)
 			return;
 
-		TPSA_PlayerController PController = pl.GetComponent<TPSA_PlayerController>();
+		TPSA_PlayerController controller = pl.GetComponent<TPSA_PlayerController>();
         
-		if(PController != null) 
+		if(controller != null) 
 		{ 
 			TPSA_Damage Damage = new TPSA_Damage(); 
 			Damage.hit = new RaycastHit(); 
@@ -138,11 +138,11 @@ public class TPSA_AI_BigZombieBehaviour : TPSA_AI
 			Damage.Damage = AttackDamage;
 			Damage.Power = 0.0f; 
 			
-			PController.SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver); 
+			controller.SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver); 
 			hitPlayer = true;
 		} 
 		
-		PController = null;
+		controller = null;
 	}
 	
 	public void ReceiveDamage(TPSA_Damage dmg) 

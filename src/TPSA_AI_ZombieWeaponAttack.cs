@@ -2,21 +2,21 @@ using UnityEngine;
 
 public class TPSA_AI_ZombieWeaponAttack : MonoBehaviour 
 {
-	private TPSA_AI_BigZombieBehaviour tZmb;
+	private TPSA_AI_BigZombieBehaviour zombie;
 	private LayerMask hitLayer;
 
 	void Awake () 
 	{ 
 		// Looks up the zombie on the root object and copies its layer mask once.
-		tZmb = transform.root.gameObject.GetComponent<TPSA_AI_BigZombieBehaviour>(); 
+		zombie = transform.root.gameObject.GetComponent<TPSA_AI_BigZombieBehaviour>(); 
 		
-		if(tZmb != null)
-			hitLayer = tZmb.Brain.ValidLayers;
+		if(zombie != null)
+			hitLayer = zombie.Brain.ValidLayers;
 	}
 	
 	void OnCollisionEnter(Collision collision) 
 	{
-		if(tZmb != null)
+		if(zombie != null)
 		{
 			int layerId = collision.collider.gameObject.layer;
 			
@@ -24,8 +24,8 @@ public class TPSA_AI_ZombieWeaponAttack : MonoBehaviour
 			{							
 				// A hit counts only for a layer in the mask and the player tag. Attack applies its
 				// own state and cooldown checks.
-				if(collision.collider.gameObject.tag == tZmb.Sensor.PlayerTag)
-					tZmb.Attack(collision.gameObject); 
+				if(collision.collider.gameObject.tag == zombie.Sensor.PlayerTag)
+					zombie.Attack(collision.gameObject); 
 			}
 		}
 	}

@@ -291,8 +291,8 @@ public class TPSA_PlayerInventory : MonoBehaviour
         x = 9;
         y = -10;
 
-        var _mitem = SelectedSlotPrefab.GetComponent<TPSA_InventorySelectedItem>();
-        _mitem.Inventory = this;
+        var selectedItem = SelectedSlotPrefab.GetComponent<TPSA_InventorySelectedItem>();
+        selectedItem.Inventory = this;
         for (int i = 0; i < NumberOfLines; i++)
         {
            

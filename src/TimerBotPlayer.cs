@@ -12,7 +12,7 @@ public class TimerBotPlayer : MonoBehaviour {
     private Text secondText;
     [SerializeField]
     private AudioClip[] audioClip;
-    private AudioSource ad;
+    private AudioSource audioSource;
     private int Minutes;
     private int Seconds;
     private int sec;
@@ -31,7 +31,7 @@ public class TimerBotPlayer : MonoBehaviour {
             Seconds = Minutes * 60;
             minuteText.text = Minutes + "";
             secondText.text = "00";
-            ad = GetComponent<AudioSource>();
+            audioSource = GetComponent<AudioSource>();
             InvokeRepeating("Timers", 0f, 1f);
         }
     }
