@@ -59,13 +59,13 @@ public class FireBotPlayer :MonoBehaviour
 
 				CurrentSelectedWeapon.BulletsLeft--;
 
-				GameObject tmp_muzzle = GameObject.Instantiate(CurrentSelectedWeapon.MuzzleFlash) as GameObject;
+				GameObject tmp_muzzle = GameObject.Instantiate(CurrentSelectedWeapon.MuzzleFlash);
 				tmp_muzzle.transform.parent = CurrentSelectedWeapon.MuzzleFlashPosition.transform;
 				tmp_muzzle.transform.position = CurrentSelectedWeapon.MuzzleFlashPosition.transform.position;
 				tmp_muzzle.transform.localRotation = Quaternion.identity;
 				Destroy(tmp_muzzle, CurrentSelectedWeapon.ShootTimeout);
 
-				GameObject go = GameObject.Instantiate(bullet) as GameObject;
+				GameObject go = GameObject.Instantiate(bullet);
 				go.transform.position = CurrentSelectedWeapon.MuzzleFlashPosition.transform.position;
 				go.transform.localRotation = CurrentSelectedWeapon.MuzzleFlashPosition.transform.rotation;
 				go.GetComponent<Rigidbody>().AddForce(CurrentSelectedWeapon.MuzzleFlashPosition.transform.forward * (10000));
@@ -91,7 +91,7 @@ public class FireBotPlayer :MonoBehaviour
 					{
 						if(ManagerBotPlayer.Instance.pc[i].player && ManagerBotPlayer.Instance.pc[i].player.name.Equals(gameObject.name))
 						{
-							shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId).ToString()+","+i, SendMessageOptions.DontRequireReceiver);
+							shootHit.collider.SendMessageUpwards("ReceiveDamage", CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId + "," + i, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}
@@ -161,7 +161,7 @@ public class FireBotPlayer :MonoBehaviour
 
 	void TrajectoryFire()
 	{
-		GameObject go = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation) as GameObject;
+		GameObject go = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
 		go.GetComponent<TPSA_PhysicsFireObject>().canDamage = true;
 		for (int i=0;i<10;i++)
 		{
@@ -172,7 +172,7 @@ public class FireBotPlayer :MonoBehaviour
 		}
 
 		Rigidbody rigidbody = go.GetComponent<Rigidbody>();
-		rigidbody.GetComponent<Rigidbody>().AddForce(transform.forward * (10) + transform.up*(3), ForceMode.Impulse);
+		rigidbody.AddForce(transform.forward * (10) + transform.up*(3), ForceMode.Impulse);
 
 	}
 
@@ -258,7 +258,7 @@ public class FireBotPlayer :MonoBehaviour
 
 		public  void MyWeapon(int gunno)
 		{
-			WeaponId = (gunno);
+			WeaponId = gunno;
 			ChangeWeapon();
 		}
 

@@ -253,11 +253,11 @@ public class PlayerShooting2 : MonoBehaviour {
             // included, gets blood.
             if (shootHit.collider.tag == "Untagged")
             {
-                Destroy(Instantiate(sparkEffect, shootHit.point, Quaternion.FromToRotation(Vector3.up, shootHit.normal)) as GameObject, 0.2f);
+                Destroy(Instantiate(sparkEffect, shootHit.point, Quaternion.FromToRotation(Vector3.up, shootHit.normal)), 0.2f);
                
             }
             else {
-                Destroy(Instantiate(bloodEffect, shootHit.point, Quaternion.FromToRotation(Vector3.up, shootHit.normal)) as GameObject, 0.2f);
+                Destroy(Instantiate(bloodEffect, shootHit.point, Quaternion.FromToRotation(Vector3.up, shootHit.normal)), 0.2f);
                 
             }
          
@@ -272,7 +272,7 @@ public class PlayerShooting2 : MonoBehaviour {
                         {
                             // The payload is comma-separated damage, weapon id and shooter slot,
                             // for example "25,2,3".
-                            shootHit.collider.SendMessageUpwards("ReceiveDamage", (CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId).ToString() + "," + i, SendMessageOptions.DontRequireReceiver);
+                            shootHit.collider.SendMessageUpwards("ReceiveDamage", CurrentSelectedWeapon.Damage.ToString(CultureInfo.InvariantCulture) + "," + CurrentSelectedWeapon.WeaponId + "," + i, SendMessageOptions.DontRequireReceiver);
                         }
                     }
                 }
@@ -356,7 +356,7 @@ public class PlayerShooting2 : MonoBehaviour {
 
     void TrajectoryFire()
     {
-        GameObject fire = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
+        GameObject fire = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
         fire.GetComponent<TPSA_PhysicsFireObject>().canDamage = true;
         for (int i = 0; i < 10; i++)
         {
@@ -371,7 +371,7 @@ public class PlayerShooting2 : MonoBehaviour {
         Rigidbody rigidbody = fire.GetComponent<Rigidbody>();
         // An impulse of 10 forward and 3 up, relative to the player, makes a lob that ignores the
         // weapon's Power.
-        rigidbody.GetComponent<Rigidbody>().AddForce(transform.forward * 10 + transform.up * 3, ForceMode.Impulse);
+        rigidbody.AddForce(transform.forward * 10 + transform.up * 3, ForceMode.Impulse);
     }
 
     /// <summary>

@@ -299,10 +299,10 @@ public class TPSA_PlayerInventory : MonoBehaviour
             
             for (int n = 0; n < ItemsPerLine + 1; n++)
             {
-                GameObject newItem = Instantiate(SlotPrefab) as GameObject;
+                GameObject newItem = Instantiate(SlotPrefab);
                 newItem.transform.SetParent(ItemsList.transform);
                 newItem.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0f);
-				TPSA_InventoryItem script = newItem.gameObject.AddComponent(typeof(TPSA_InventoryItem)) as TPSA_InventoryItem;
+				TPSA_InventoryItem script = newItem.gameObject.AddComponent<TPSA_InventoryItem>();
 
                 script.Name = "Item";
                 script.Locked = true;
@@ -362,10 +362,10 @@ public class TPSA_PlayerInventory : MonoBehaviour
                     break;
                 }
 
-                GameObject newItem = Instantiate(SlotPrefab) as GameObject;
+                GameObject newItem = Instantiate(SlotPrefab);
                 newItem.transform.SetParent(WeaponsList.transform);
                 newItem.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0f);
-                TPSA_InventoryItem script = newItem.gameObject.AddComponent(typeof(TPSA_InventoryItem)) as TPSA_InventoryItem;
+                TPSA_InventoryItem script = newItem.gameObject.AddComponent<TPSA_InventoryItem>();
                 script.Name = "Item";
                 script.Locked = true;
                 script.Active = true;

@@ -174,9 +174,9 @@ public class WeaponUpgrade : MonoBehaviour
                     {
                         // Bars are scaled against the top-level value, so a clip of 10 with a
                         // maximum of 40 fills to 0.25.
-                        sizeUpgradeImg.fillAmount = (float)gunInfo[gunNo].clip[i + 1] / (float)gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
+                        sizeUpgradeImg.fillAmount = (float)gunInfo[gunNo].clip[i + 1] / gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
                         sizeUpgradeText.text = (gunInfo[gunNo].clip[i + 1] - gunInfo[gunNo].clip[i]).ToString();
-                        rangeUpgradeImg.fillAmount = (float)gunInfo[gunNo].range[i + 1] / (float)gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
+                        rangeUpgradeImg.fillAmount = (float)gunInfo[gunNo].range[i + 1] / gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
                         rangeUpgradeText.text = (gunInfo[gunNo].range[i + 1] - gunInfo[gunNo].range[i]).ToString();
 
                         upgradeOtherText.gameObject.SetActive(false);
@@ -184,10 +184,10 @@ public class WeaponUpgrade : MonoBehaviour
                         upgradeText.text = gunInfo[gunNo].price[i].ToString();
                     }
 
-                    sizeDefaultImg.fillAmount = (float)gunInfo[gunNo].clip[i] / (float)gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
+                    sizeDefaultImg.fillAmount = (float)gunInfo[gunNo].clip[i] / gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
                     sizeDefaultText.text = gunInfo[gunNo].clip[i].ToString();
 
-                    rangeDefaultImg.fillAmount = (float)gunInfo[gunNo].range[i] / (float)gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
+                    rangeDefaultImg.fillAmount = (float)gunInfo[gunNo].range[i] / gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
                     rangeDefaultText.text = gunInfo[gunNo].range[i].ToString();
                 }
                 else
@@ -197,13 +197,13 @@ public class WeaponUpgrade : MonoBehaviour
 
                     if (i < gunInfo[gunNo].damage.Length - 1)
                     {
-                        DamageUpgrageImg.fillAmount = (float)gunInfo[gunNo].damage[i + 1] / (float)gunInfo[gunNo].damage[gunInfo[gunNo].damage.Length - 1];
+                        DamageUpgrageImg.fillAmount = (float)gunInfo[gunNo].damage[i + 1] / gunInfo[gunNo].damage[gunInfo[gunNo].damage.Length - 1];
                         DamageUpgradeText.text = (gunInfo[gunNo].damage[i + 1] - gunInfo[gunNo].damage[i]).ToString();
 
-                        ClipUpgrageImg.fillAmount = (float)gunInfo[gunNo].clip[i + 1] / (float)gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
+                        ClipUpgrageImg.fillAmount = (float)gunInfo[gunNo].clip[i + 1] / gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
                         ClipUpgrageText.text = (gunInfo[gunNo].clip[i + 1] - gunInfo[gunNo].clip[i]).ToString();
 
-                        RangeUpgrageImg.fillAmount = (float)gunInfo[gunNo].range[i + 1] / (float)gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
+                        RangeUpgrageImg.fillAmount = (float)gunInfo[gunNo].range[i + 1] / gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
                         RangeUpgrageText.text = (gunInfo[gunNo].range[i + 1] - gunInfo[gunNo].range[i]).ToString();
 
                         // For reload, lower is better, so the ratio is reversed: with a maximum of
@@ -216,13 +216,13 @@ public class WeaponUpgrade : MonoBehaviour
                         upgradeText.gameObject.SetActive(true);
                     }
 
-                    DamegeDefaultImg.fillAmount = (float)gunInfo[gunNo].damage[i] / (float)gunInfo[gunNo].damage[gunInfo[gunNo].damage.Length - 1];
+                    DamegeDefaultImg.fillAmount = (float)gunInfo[gunNo].damage[i] / gunInfo[gunNo].damage[gunInfo[gunNo].damage.Length - 1];
                     DamegeDefaultText.text = gunInfo[gunNo].damage[i].ToString();
 
-                    ClipDefaultImg.fillAmount = (float)gunInfo[gunNo].clip[i] / (float)gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
+                    ClipDefaultImg.fillAmount = (float)gunInfo[gunNo].clip[i] / gunInfo[gunNo].clip[gunInfo[gunNo].damage.Length - 1];
                     ClipDefaultText.text = gunInfo[gunNo].clip[i].ToString();
 
-                    RangeDefaultImg.fillAmount = (float)gunInfo[gunNo].range[i] / (float)gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
+                    RangeDefaultImg.fillAmount = (float)gunInfo[gunNo].range[i] / gunInfo[gunNo].range[gunInfo[gunNo].damage.Length - 1];
                     RangeDefaultText.text = gunInfo[gunNo].range[i].ToString();
 
                     ReloadDefaultImg.fillAmount = gunInfo[gunNo].reload[gunInfo[gunNo].damage.Length - 1] / gunInfo[gunNo].reload[i];
