@@ -114,11 +114,10 @@ public class FlagCapture : Photon.MonoBehaviour {
                                             GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
                                             GameManager.Instance.notificationAudio.Play();
                                             collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
-                                            int flagno = 0;
                                             // A missing "Flag" property becomes "" after
                                             // concatenation, and int.Parse throws on it. The
                                             // property must be set before the first capture.
-                                            flagno = int.Parse(collider.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
+                                            int flagno = int.Parse(collider.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
                                             flagno = flagno + 1;
                                             ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
                                             myCustomProperties1.Add("Flag", flagno);
@@ -194,8 +193,7 @@ public class FlagCapture : Photon.MonoBehaviour {
                                             GameManager.Instance.notificationAudio.clip = GameManager.Instance.audioclip[1];
                                             GameManager.Instance.notificationAudio.Play();
                                             collider.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
-                                            int flagno = 0;
-                                            flagno = int.Parse(collider.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
+                                            int flagno = int.Parse(collider.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
                                             flagno = flagno + 1;
                                             ExitGames.Client.Photon.Hashtable myCustomProperties1 = new ExitGames.Client.Photon.Hashtable();
                                             myCustomProperties1.Add("Flag", flagno);
@@ -356,9 +354,7 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (position[0].ToString().Equals("1"))
             {//If the flag if free, check the position in which it was dropped
-                string posstring = position;
-                string posstring1 = posstring.Substring(1, posstring.Length - 1);
-                string[] parts = posstring1.Split(',');
+                string[] parts = position.Substring(1, position.Length - 1).Split(',');
                 // The drop position carries no height, so the flag is placed at y = 0 whatever the
                 // terrain height.
                 transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
@@ -407,9 +403,7 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (position[0].ToString().Equals("1"))
             {//If the flag if free, check the position in which it was dropped
-                string posstring = position;
-                string posstring1 = posstring.Substring(1, posstring.Length - 1);
-                string[] parts = posstring1.Split(',');
+                string[] parts = position.Substring(1, position.Length - 1).Split(',');
                 transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Return";
@@ -456,9 +450,8 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (prop["redflagposition"].ToString()[0].ToString().Equals("1"))
             {
-                string posstring = prop["redflagposition"].ToString();
-                string posstring1 = posstring.Substring(1, posstring.Length - 1);
-                string[] parts = posstring1.Split(',');
+                string position = prop["redflagposition"].ToString();
+                string[] parts = position.Substring(1, position.Length - 1).Split(',');
                 transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     redText.text = "Grab";
@@ -500,9 +493,8 @@ public class FlagCapture : Photon.MonoBehaviour {
             }
             else if (prop["blueflagposition"].ToString()[0].ToString().Equals("1"))
             {
-                string posstring = prop["blueflagposition"].ToString();
-                string posstring1 = posstring.Substring(1, posstring.Length - 1);
-                string[] parts = posstring1.Split(',');
+                string position = prop["blueflagposition"].ToString();
+                string[] parts = position.Substring(1, position.Length - 1).Split(',');
                 transform.position = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), 0, float.Parse(parts[1], CultureInfo.InvariantCulture));
                 if ((PhotonNetwork.player.GetTeam()) == PunTeams.Team.blue)
                     blueText.text = "Return";

@@ -202,12 +202,10 @@ public class FlagDomination : Photon.MonoBehaviour
 
 							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
 
-							int flagCount = 0;
-
 							// The owner's "Flag" custom property must already hold an integer. If
 							// it is absent, the concatenation yields an empty string and int.Parse
 							// throws.
-							flagCount = int.Parse(capturingPlayer.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
+							int flagCount = int.Parse(capturingPlayer.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
 
 							flagCount = flagCount + 1;
 
@@ -258,9 +256,7 @@ public class FlagDomination : Photon.MonoBehaviour
 
 							capturingPlayer.GetComponent<PhotonView>().RPC("GenerateNotification", PhotonTargets.All, notification);
 
-							int flagCount = 0;
-
-							flagCount = int.Parse(capturingPlayer.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
+							int flagCount = int.Parse(capturingPlayer.GetComponent<PhotonView>().owner.CustomProperties["Flag"] + string.Empty);
 
 							flagCount = flagCount + 1;
 

@@ -118,9 +118,8 @@ public class PlayerMovement1 : Photon.MonoBehaviour
 
             var rot = Quaternion.LookRotation(relative);
             //产生旋转
-            float turnSpeed = 0;
             // Capped at 1 so the Slerp factor never overshoots the target.
-            turnSpeed = Mathf.Min(8 * Time.deltaTime, 1f);
+            float turnSpeed = Mathf.Min(8 * Time.deltaTime, 1f);
             smoothRot = Quaternion.Slerp(smoothRot, rot, turnSpeed);
 
             playerRigidbody.MoveRotation(smoothRot);

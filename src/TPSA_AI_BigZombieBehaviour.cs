@@ -141,8 +141,6 @@ public class TPSA_AI_BigZombieBehaviour : TPSA_AI
 			controller.SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver); 
 			hitPlayer = true;
 		} 
-		
-		controller = null;
 	}
 	
 	public void ReceiveDamage(TPSA_Damage dmg) 

@@ -74,8 +74,6 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour {
 		if(cTag == null)
 			return null;
 		
-		AudioClip AudioSelected = TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
-	
-		return AudioSelected; 
+		return TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
 	}
 }

@@ -101,7 +101,6 @@ public class TPSA_FootstepsSounds : MonoBehaviour {
 		if(AudioArray.Length > 0)
 			AudioSelected = AudioArray[Random.Range(0, AudioArray.Length)];
 		
-		AudioArray = null; 
 		return AudioSelected; 
 	}
 } 

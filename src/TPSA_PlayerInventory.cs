@@ -274,9 +274,6 @@ public class TPSA_PlayerInventory : MonoBehaviour
             Weapons[tmpPos].isMoving = false;
         }
 
-        tmpName = null;
-        tmpDescr = null;
-        tmpImage = null;
         movingItem = null;
         IsMovingItem = false;
     }

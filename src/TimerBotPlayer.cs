@@ -28,7 +28,6 @@ public class TimerBotPlayer : MonoBehaviour {
         {
             Minutes = 5;
             Seconds = Minutes * 60;
-            Seconds = Minutes * 60;
             minuteText.text = Minutes + "";
             secondText.text = "00";
             audioSource = GetComponent<AudioSource>();
