@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2-6 on the example's bot-match scene.
+// Bot weapons, movement, player weapons, team colours and the match clock, on the example's bot-match scene.
 public class BotMatchTests : SceneTest
 {
 	class Probe : MonoBehaviour

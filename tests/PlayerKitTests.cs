@@ -34,7 +34,6 @@ public class PlayerKitTests : SceneTest
 		return pc;
 	}
 
-	// Job 15
 	[Fact]
 	public void MeleeBladeHitsWhatItCrossesOnHitLayerWhileFireIsHeld()
 	{
@@ -107,7 +106,6 @@ public class PlayerKitTests : SceneTest
 		return b;
 	}
 
-	// Job 16
 	[Fact]
 	public void GrenadeBlastsOnceOnImpactWithUpgradedRadius()
 	{
@@ -178,7 +176,6 @@ public class PlayerKitTests : SceneTest
 		return gui;
 	}
 
-	// Job 17
 	[Fact]
 	public void HudShowsAmmoIconStripHealthAndPickup()
 	{
@@ -269,7 +266,6 @@ public class PlayerKitTests : SceneTest
 		Step();
 	}
 
-	// Job 18
 	[Fact]
 	public void InventoryBuildsSlotsAndKeyIToggles()
 	{
@@ -374,7 +370,6 @@ public class PlayerKitTests : SceneTest
 		Assert.True(!W[2].Empty && W[0].Empty);
 	}
 
-	// Job 19
 	[Fact]
 	public void PickupKeyMarksHeldAndAddsQuantity()
 	{
